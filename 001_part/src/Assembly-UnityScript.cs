@@ -3,6 +3,8 @@
 [System.Serializable]
 public partial class si_cam_target : UnityEngine.MonoBehaviour
 {
+    public float move_speed;
+
     public si_cam_target()
     {
         move_speed = 2f;
@@ -19,6 +21,20 @@ public partial class si_cam_target : UnityEngine.MonoBehaviour
 [System.Serializable]
 public partial class si_camera : UnityEngine.MonoBehaviour
 {
+    public UnityEngine.Transform cam_target;
+    public float cam_target_height;
+    public float cam_distance;
+    public float max_cam_distance;
+    public float min_cam_distance;
+    public float x_speed;
+    public float y_speed;
+    public float y_min_limit;
+    public float y_max_limit;
+    public float zoom_rate;
+    public float rotation_damping;
+    private float x;
+    private float y;
+
     public si_camera()
     {
         cam_target_height = 1f;
@@ -95,6 +111,8 @@ public partial class si_camera : UnityEngine.MonoBehaviour
 [System.Serializable]
 public partial class si_screen_shot : UnityEngine.MonoBehaviour
 {
+    public UnityEngine.KeyCode key_screenshot;
+
     public si_screen_shot()
     {
         key_screenshot = UnityEngine.KeyCode.Print;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Game-wide enums, price tables and save data; every persisted value is read and written straight
@@ -468,7 +467,7 @@ public static class Cdata {
 		get{return PlayerPrefs.GetString("user_pw", null);}
 	}
 	//------------------------------------
-	public static int plane_hp_level(Plane plane, int value, bool isSet)
+	public static int plane_hp_level(Plane plane, int value, bool isSet = false)
 	{
 		string _key=plane.ToString()+"_level_hp";
 		if(isSet)
@@ -480,7 +479,7 @@ public static class Cdata {
 		return value;
 	}
 	//------------------------------------
-	public static int plane_altitude_level(Plane plane, int value, bool isSet)
+	public static int plane_altitude_level(Plane plane, int value, bool isSet = false)
 	{
 		string _key=plane.ToString()+"_level_altitude";
 		if(isSet)
@@ -492,7 +491,7 @@ public static class Cdata {
 		return value;
 	}
 	//------------------------------------
-	public static int plane_damage_level(Plane plane, int value, bool isSet)
+	public static int plane_damage_level(Plane plane, int value, bool isSet = false)
 	{
 		string _key=plane.ToString()+"_level_damage";
 		if(isSet)
@@ -504,7 +503,7 @@ public static class Cdata {
 		return value;
 	}
 	//------------------------------------
-	public static int plane_speed_level(Plane plane, int value, bool isSet)
+	public static int plane_speed_level(Plane plane, int value, bool isSet = false)
 	{
 		string _key=plane.ToString()+"_level_speed";
 		if(isSet)
@@ -516,7 +515,7 @@ public static class Cdata {
 		return value;
 	}
 	//------------------------------------
-	public static int plane_turn_speed_level(Plane plane, int value, bool isSet)
+	public static int plane_turn_speed_level(Plane plane, int value, bool isSet = false)
 	{
 		string _key=plane.ToString()+"_level_turn_speed";
 		if(isSet)
@@ -528,7 +527,7 @@ public static class Cdata {
 		return value;
 	}
 	//------------------------------------
-	public static int plane_max_bomb_level(Plane plane, int value, bool isSet)
+	public static int plane_max_bomb_level(Plane plane, int value, bool isSet = false)
 	{
 		string _key=plane.ToString()+"_level_max_bomb";
 		if(isSet)
@@ -540,7 +539,7 @@ public static class Cdata {
 		return value;
 	}
 	//------------------------------------
-	public static int plane_rocket_damage_level(Plane plane, int value, bool isSet)
+	public static int plane_rocket_damage_level(Plane plane, int value, bool isSet = false)
 	{
 		// The stored key is spelled "_level_ocket_damage"; renaming it would reset every saved
 		// rocket-damage level to 1.

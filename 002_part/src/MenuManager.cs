@@ -312,7 +312,7 @@ public class MenuManager : MonoBehaviour {
 	
 	
 	//메시지 패널
-	public void showMessage(Cdata.MessageUIType _type, string _title, string _body, EventDelegate _e1, EventDelegate _e2){
+	public void showMessage(Cdata.MessageUIType _type, string _title, string _body, EventDelegate _e1 = null, EventDelegate _e2 = null){
 		msg_panel.setMessagePanel(_type, _title, _body, _e1, _e2);
 	}
 	

@@ -46,7 +46,7 @@ public class MessagePanel : MonoBehaviour {
 		
 		
 		//기본 타입별 유아이 대략 나눔..
-		if(_type == Cdata.MessageUIType.Yes_no){
+		if(_type == Cdata.MessageUIType.Select){
 			confirm_btn.gameObject.SetActive(false);
 			yes_btn.gameObject.SetActive(true);
 			no_btn.gameObject.SetActive(true);

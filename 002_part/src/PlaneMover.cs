@@ -98,7 +98,7 @@ public class PlaneMover : Photon.MonoBehaviour
 		}
 		tag = myTeam.ToString();
 		
-		if(owner == Cdata.Owner.User || owner == Cdata.Owner.MultiUser)
+		if(owner == Cdata.Owner.SingleUser || owner == Cdata.Owner.MultiUser)
 		{
 			if(owner == Cdata.Owner.MultiUser)
 			{
@@ -203,7 +203,7 @@ public class PlaneMover : Photon.MonoBehaviour
 	}
 	void LateUpdate ()
 	{
-		if(owner == Cdata.Owner.User || owner == Cdata.Owner.MultiUser)
+		if(owner == Cdata.Owner.SingleUser || owner == Cdata.Owner.MultiUser)
 		{
 			GameManager.instnace.refreshHPBar(HP, maxHP);
 		
@@ -269,7 +269,7 @@ public class PlaneMover : Photon.MonoBehaviour
 	public void showBomb(int _bombType, Vector3 _pos, Vector3 _dir, float _damage)
 	{
 		Cdata.BombType bombType = (Cdata.BombType)_bombType;
-		if(bombType == Cdata.BombType.Bomb)
+		if(bombType == Cdata.BombType.Bomb1)
 		{
 			GameObject bomb = ObjectPool.Spawn(GameManager.instnace.bomb_prefab, _pos);
 			bomb.transform.parent = GameManager.instnace.particle_room;
@@ -464,11 +464,11 @@ public class PlaneMover : Photon.MonoBehaviour
 			GameManager.instnace.showParticle(Cdata.Particles.PlaneCrash, tr.position, Vector3.zero, Quaternion.identity);
 			if(gameType == Cdata.GameType.Multi)
 			{
-				pv.RPC("hit", PhotonTargets.All, (int)Cdata.CrashType.Plane, pm);
+				pv.RPC("hit", PhotonTargets.All, (int)Cdata.CrashType.Crash, pm);
 			}
 			else
 			{
-				hit((int)Cdata.CrashType.Plane, pm);
+				hit((int)Cdata.CrashType.Crash, pm);
 			}
 		}
 		if(col.gameObject.CompareTag("Terrain") )
@@ -596,7 +596,7 @@ public class PlaneMover : Photon.MonoBehaviour
 		{
 			ctype_damage = _pm.bomb_damage;
 		}
-		else if(ctype == Cdata.CrashType.Plane)
+		else if(ctype == Cdata.CrashType.Crash)
 		{
 			ctype_damage = _pm.HP;
 		}
@@ -643,7 +643,7 @@ public class PlaneMover : Photon.MonoBehaviour
 	public void addCrashedPlaneCount()
 	{
 		this.crashedPlaneCounter++;
-		if(owner == Cdata.Owner.User)
+		if(owner == Cdata.Owner.SingleUser)
 		{
 			GameManager.instnace.refreshAngryBar(this.crashedPlaneCounter);
 		}
@@ -716,7 +716,7 @@ public class PlaneMover : Photon.MonoBehaviour
 		}
 		if(gameType == Cdata.GameType.Single)
 		{
-			if(owner == Cdata.Owner.User)
+			if(owner == Cdata.Owner.SingleUser)
 			{
 				GameManager.instnace.campaignMissionFaliure();
 			}
