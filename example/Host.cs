@@ -106,7 +106,10 @@ public class Host
 		if (go.GetComponent<UILabel>()) return go.GetComponent<UILabel>().text;
 		if (go.GetComponent<UIInput>()) return go.GetComponent<UIInput>().value;
 		if (go.GetComponent<UIPopupList>()) return go.GetComponent<UIPopupList>().value;
+		if (go.GetComponent<UISprite>()) return go.GetComponent<UISprite>().spriteName;
+		if (go.GetComponent<AudioSource>()) { AudioSource a = go.GetComponent<AudioSource>(); return (a.clip ? a.clip.name : "no clip") + (a.isPlaying ? " playing" : " stopped"); }
 		if (go.GetComponent<UIPanel>()) return "alpha " + go.GetComponent<UIPanel>().alpha;
+		if (go.GetComponent<UIWidget>()) return "alpha " + go.GetComponent<UIWidget>().alpha;
 		if (go.GetComponent<UISlider>()) return go.GetComponent<UISlider>().value.ToString("0.00");
 		if (go.GetComponent<UIToggle>()) return go.GetComponent<UIToggle>().value ? "on" : "off";
 		if (go.GetComponent<UITextList>()) return string.Join(" | ", go.GetComponent<UITextList>().lines);

@@ -11,16 +11,30 @@ public class Play : IDisposable
 	public readonly StringWriter output = new StringWriter();
 	public readonly Host host;
 
-	public Play()
+	/// <summary>prefs, when given, is the saved data to start from, as JSON of strings.</summary>
+	public Play(string prefs = null)
 	{
-		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json"));
+		string path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", path);
+		if (prefs != null) File.WriteAllText(path, prefs);
 		host = new Host(output);
 		host.Start();
 	}
 
 	public void Run(params string[] commands) { foreach (string c in commands) host.Execute(c); }
 	public string Show(string path) { return Host.Show(GameObject.Find(path)); }
+	/// <summary>Starts at the menu, after the intro's 3 seconds.</summary>
+	public static Play Menu(string prefs = null)
+	{
+		Play play = new Play(prefs);
+		play.Run("wait 3.1");
+		return play;
+	}
 	public T Get<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
 
-	public void Dispose() { File.Delete(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH")); }
+	public void Dispose()
+	{
+		Engine.Reset();
+		File.Delete(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"));
+	}
 }

@@ -431,6 +431,7 @@ public class MenuManager : MonoBehaviour {
 	}
 	
 	void OnDestroy(){
+		StoreEvents.OnMarketPurchase -= onMarketPurchase;
 		Cdata.FromWhere = Cdata.Scene.Menu;
 	}
 }

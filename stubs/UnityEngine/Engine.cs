@@ -52,7 +52,7 @@ namespace UnityEngine
 		/// <summary>Empties the scene and the clock; tests call it before each run.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in roots.ToList()) g.destroyed = true;
+			foreach (GameObject g in roots.Where(r => !r.isPrefab).ToList()) DestroyNow(g);
 			roots.Clear(); destroyQueue.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); frameHooks.Clear();
 			Time.time = 0; Time.timeScale = 1; frameCount = 0; errors = 0; pendingLevel = null; loadedLevel = null; quit = false;
 			Input.Clear();
