@@ -107,6 +107,7 @@ public class Host
 		if (go.GetComponent<UIInput>()) return go.GetComponent<UIInput>().value;
 		if (go.GetComponent<UIPopupList>()) return go.GetComponent<UIPopupList>().value;
 		if (go.GetComponent<UISprite>()) return go.GetComponent<UISprite>().spriteName;
+		if (go.GetComponent<PlaneMover>()) return go.transform.position + " rotation " + go.transform.eulerAngles + " HP " + go.GetComponent<PlaneMover>().HP;
 		if (go.GetComponent<AudioSource>()) { AudioSource a = go.GetComponent<AudioSource>(); return (a.clip ? a.clip.name : "no clip") + (a.isPlaying ? " playing" : " stopped"); }
 		if (go.GetComponent<UIPanel>()) return "alpha " + go.GetComponent<UIPanel>().alpha;
 		if (go.GetComponent<UIWidget>()) return "alpha " + go.GetComponent<UIWidget>().alpha;
@@ -116,20 +117,21 @@ public class Host
 		return go.transform.position + " rotation " + go.transform.eulerAngles;
 	}
 
-	/// <summary>Every label of each visible panel.</summary>
+	/// <summary>Every label and text list of each visible panel.</summary>
 	void ShowAll()
 	{
 		foreach (UIPanel panel in UnityEngine.Object.FindObjectsOfType<UIPanel>().Where(p => p.alpha > 0))
-			foreach (UILabel label in Labels(panel.transform))
-				output.WriteLine(PathOf(label.transform) + ": " + label.text);
+			foreach (Transform t in Shown(panel.transform))
+				output.WriteLine(PathOf(t) + ": " + Show(t.gameObject));
 	}
-	static IEnumerable<UILabel> Labels(Transform t)
+	/// <summary>The labels and text lists under a panel, not under a panel of their own.</summary>
+	static IEnumerable<Transform> Shown(Transform t)
 	{
 		foreach (Transform c in t)
 		{
 			if (!c.gameObject.activeSelf || c.GetComponent<UIPanel>()) continue;
-			if (c.GetComponent<UILabel>()) yield return c.GetComponent<UILabel>();
-			foreach (UILabel l in Labels(c)) yield return l;
+			if (c.GetComponent<UILabel>() || c.GetComponent<UITextList>()) yield return c;
+			foreach (Transform l in Shown(c)) yield return l;
 		}
 	}
 	public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }

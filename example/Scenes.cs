@@ -29,7 +29,7 @@ public static class Scenes
 	static string PathOf(Component c) { return PathOf(c.gameObject); }
 	static string PathOf(GameObject g) { return made.First(kv => kv.Value == g).Key; }
 
-	/// <summary>Gives each empty public field of the script a blank child named after the field.</summary>
+	/// <summary>Gives each empty public field of the script (an object or a widget) a blank child named after the field.</summary>
 	public static T Wire<T>(T script) where T : Component
 	{
 		string path = PathOf(script);
@@ -37,7 +37,8 @@ public static class Scenes
 		{
 			if (f.GetValue(script) != null) continue;
 			if (f.FieldType == typeof(GameObject)) f.SetValue(script, Obj(path + "/" + f.Name));
-			else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+			// The game's own scripts are found at run time, not wired.
+			else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Assembly != typeof(Cdata).Assembly)
 				f.SetValue(script, Obj(path + "/" + f.Name, f.FieldType).GetComponent(f.FieldType));
 		}
 		return script;
@@ -80,9 +81,57 @@ public static class Scenes
 		foreach (string s in sounds) Resources.Register("Sound/" + s, new AudioClip { name = s });
 		Engine.BeginBuild();
 		made = new Dictionary<string, GameObject>();
-		MultiPlayRow row = Wire(Add<MultiPlayRow>("UI/MultiplayRoomRow"));
-		Prefab(row.gameObject);
+		Prefab(Wire(Add<MultiPlayRow>("UI/MultiplayRoomRow")).gameObject);
+		for (int i = 0; i < (int)Cdata.Plane.L; i++) Prefab(Plane((Cdata.Plane)i));
+		Prefab(Trigger("Particles/Bullet", new Vector3(2, 4, 2), true, typeof(Bullet), typeof(AudioSource)));
+		foreach (string b in new[] { "Bomb", "Bomb2", "Bomb3" })
+			Prefab(Trigger("Particles/" + b, Vector3.one * 1.5f, false, typeof(Bomb), typeof(AudioSource)));
+		foreach (string p in new[] { "PlaneExplosion", "BulletExplosion", "BombExplosion", "BombExplosion2", "BombExplosion3", "PlaneSmoke", "AudioPrefab" })
+			Prefab(Obj("Particles/" + p, typeof(AudioSource)));
+		foreach (string r in new[] { "Rocket", "Rocket_call", "Rocket_support" })
+			Prefab(Trigger("Particles/" + r, Vector3.one, true, typeof(Rocket)));
+		foreach (string c in new[] { "Coin_Gold", "Coin_Silver" })
+			Prefab(Obj("Tools/" + c, typeof(CoinRoller), typeof(BoxCollider)));
+		Add<UISlider>("UI/PlaneHPArrow");
+		Prefab(Wire(Add<PlaneArrowFollower>("UI/PlaneHPArrow")).gameObject);
+		TurretMover turret = Add<TurretMover>("Turret/Turret");
+		BoxCollider box = Add<BoxCollider>("Turret/Turret");
+		box.size = new Vector3(4, 4, 4);
+		box.center = new Vector3(0, 2, 0);
+		Wire(turret).muzzleTr.localPosition = new Vector3(0, 5, 0);
+		Prefab(turret.gameObject);
+		foreach (GameObject coin in new[] { "Tools/Coin_Gold", "Tools/Coin_Silver" }.Select(c => made[c]))
+		{
+			coin.GetComponent<BoxCollider>().isTrigger = true;
+			coin.GetComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+		}
 		Engine.EndBuild();
+	}
+	/// <summary>An object with a trigger box and a rigidbody, kinematic or falling.</summary>
+	static GameObject Trigger(string path, Vector3 size, bool kinematic, params Type[] scripts)
+	{
+		GameObject go = Obj(path, scripts.Concat(new[] { typeof(BoxCollider), typeof(Rigidbody) }).ToArray());
+		go.GetComponent<BoxCollider>().size = size;
+		go.GetComponent<BoxCollider>().isTrigger = true;
+		go.GetComponent<Rigidbody>().isKinematic = kinematic;
+		return go;
+	}
+	/// <summary>A plane with its radar, guns ahead of its box, propeller and body.</summary>
+	static GameObject Plane(Cdata.Plane plane)
+	{
+		string path = "Planes/" + plane;
+		PlaneMover pm = Add<PlaneMover>(path);
+		pm.plane = plane;
+		GameObject go = Obj(path, typeof(PhotonView), typeof(AudioSource), typeof(Rigidbody), typeof(CapsuleCollider));
+		go.GetComponent<CapsuleCollider>().isTrigger = true;
+		go.GetComponent<CapsuleCollider>().size = new Vector3(4, 3, 6);
+		go.GetComponent<Rigidbody>().useGravity = false;
+		pm.gun_trs = Enumerable.Range(0, new PlaneStat(plane).gunsNum()).Select(i => Obj(path + "/gun" + i).transform).ToArray();
+		foreach (Transform gun in pm.gun_trs) gun.localPosition = new Vector3(0, 0, 3.5f);
+		pm.propeller_trs = new[] { Obj(path + "/propeller").transform };
+		Wire(pm).rader_tr.localPosition = new Vector3(0, 0, 2);
+		pm.muptiplay_body = Obj(path + "/body");
+		return go;
 	}
 	static void Prefab(GameObject go)
 	{
@@ -174,7 +223,47 @@ public static class Scenes
 	}
 
 	// ------------------------------------------------------------------ game
-	static void Game() { }
+	static void Game()
+	{
+		GameManager manager = Add<GameManager>("GameManager");
+		Obj("GameManager", typeof(ADHandler));
+		manager.sky_mats = Enumerable.Range(0, 4).Select(i => new Material { name = "sky" + i }).ToArray();
+		Camera cam = Add<Camera>("Main Camera");
+		cam.tag = "MainCamera";
+		Add<CameraFolower>("Main Camera");
+		Add<AudioSource>("Main Camera/bgm");
+		Add<AudioSource>("Main Camera/sfx");
+		Add<Camera>("UI Root/Camera").orthographic = true;
+		foreach (string room in new[] { "Particles", "Planes", "Obstacles", "UI Root/Arrow_panel", "Enviorment/Airport_Blue" }) Obj(room);
+		GameObject terrain = Obj("Enviorment/Terrain", typeof(BoxCollider));
+		terrain.tag = "Terrain";
+		terrain.GetComponent<BoxCollider>().size = new Vector3(4000, 2, 4000);
+		terrain.transform.position = new Vector3(0, -1, 0);
+
+		const string user = "UI Root/User_panel/";
+		Panel("UI Root/User_panel", 1);
+		Add<UISlider>(user + "HP/Slider");
+		Add<UISlider>(user + "HP/AngrySlider");
+		Add<UITextList>(user + "State_dialog");
+		Add<UITextList>(user + "Chat_dialog");
+		Add<UIInput>(user + "Chat_dialog/Input");
+		foreach (string l in new[] { "HP/Slider/HP_Label", "Bomb_btn/Label", "RocketCall_btn/Label", "Altitude_Label", "RedCnt_Label", "BlueCnt_Label", "Timer_Label" })
+			Add<UILabel>(user + l);
+		Obj(user + "RocketSupport_btn");
+		Obj(user + "Rank_btn");
+		Add<DrageEventHandler>(user + "Drag");
+
+		Panel("UI Root/Loading_panel", 0);
+		Wire(Add<LoadingPanel>("UI Root/Loading_panel"));
+		Panel("UI Root/Pause_panel", 0);
+		Panel("UI Root/Result_panel", 0);
+		Wire(Add<CampaignResultPanel>("UI Root/Result_panel"));
+		Panel("UI Root/ResultMulti_panel", 0);
+		MultiResultPanel result = Add<MultiResultPanel>("UI Root/ResultMulti_panel");
+		result.red_rows = Enumerable.Range(0, 10).Select(i => Wire(Add<MultiResultRow>("UI Root/ResultMulti_panel/reg_grid/Red" + i))).ToArray();
+		result.blue_rows = Enumerable.Range(0, 10).Select(i => Wire(Add<MultiResultRow>("UI Root/ResultMulti_panel/blue_grid/Blue" + i))).ToArray();
+		Wire(result);
+	}
 
 	// ------------------------------------------------------------------ si
 	static void Si()

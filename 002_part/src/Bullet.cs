@@ -16,6 +16,7 @@ public class Bullet : MonoBehaviour {
 	public void setBullet(Vector3 _dir, PlaneMover _pm)
 	{
 		name="bullet";
+		isDone=false;
 		dir=_dir;
 		pm=_pm;
 		speaker.clip=GameManager.instnace.BulletFire_clip;
