@@ -39,9 +39,18 @@ public class Host
 		}
 	}
 
+	/// <summary>GameObject.Find, where a segment "Name[n]" picks the n-th active child so named (from 0).</summary>
 	static GameObject Find(string path)
 	{
-		GameObject go = GameObject.Find(path);
+		Match m = Regex.Match(path, @"^(.*?)([^/]*)\[(\d+)\](.*)$");
+		GameObject go = m.Success ? null : GameObject.Find(path);
+		if (m.Success)
+		{
+			Transform parent = Find(m.Groups[1].Value.TrimEnd('/')).transform;
+			go = parent.Cast<Transform>().Where(c => c.gameObject.activeSelf && c.name == m.Groups[2].Value)
+				.Skip(int.Parse(m.Groups[3].Value)).FirstOrDefault()?.gameObject;
+			if (go != null && m.Groups[4].Length > 0) go = Find(PathOf(go.transform) + m.Groups[4].Value);
+		}
 		if (go == null) throw new ArgumentException("nothing at " + path);
 		return go;
 	}
