@@ -30,6 +30,16 @@ public class Play : IDisposable
 		play.Run("wait 3.1");
 		return play;
 	}
+	/// <summary>Steps the game until the condition holds, letting real time pass for network answers.</summary>
+	public void Until(Func<bool> condition)
+	{
+		for (int i = 0; i < 500 && !condition(); i++)
+		{
+			Run("wait 0.02");
+			System.Threading.Thread.Sleep(5);
+		}
+		Assert.True(condition());
+	}
 	public T Get<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
 
 	public void Dispose()
