@@ -46,10 +46,11 @@ public class Host
 		GameObject go = m.Success ? null : GameObject.Find(path);
 		if (m.Success)
 		{
-			Transform parent = Find(m.Groups[1].Value.TrimEnd('/')).transform;
-			go = parent.Cast<Transform>().Where(c => c.gameObject.activeSelf && c.name == m.Groups[2].Value)
-				.Skip(int.Parse(m.Groups[3].Value)).FirstOrDefault()?.gameObject;
-			if (go != null && m.Groups[4].Length > 0) go = Find(PathOf(go.transform) + m.Groups[4].Value);
+			Transform t = Find(m.Groups[1].Value.TrimEnd('/')).transform;
+			t = t.Cast<Transform>().Where(c => c.gameObject.activeSelf && c.name == m.Groups[2].Value).Skip(int.Parse(m.Groups[3].Value)).FirstOrDefault();
+			foreach (string name in m.Groups[4].Value.Split('/', StringSplitOptions.RemoveEmptyEntries))
+				t = t?.Cast<Transform>().FirstOrDefault(c => c.gameObject.activeSelf && c.name == name);
+			go = t?.gameObject;
 		}
 		if (go == null) throw new ArgumentException("nothing at " + path);
 		return go;

@@ -28,12 +28,12 @@ namespace Photon
 	}
 }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
+public enum PhotonTargets { All }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
-public class PhotonPlayer { public string name = ""; }
+public class PhotonPlayer { }
 public class PhotonMessageInfo { }
 public class TypedLobby { }
 public class NetworkingPeer { public bool loadingLevelAndPausedNetwork; }
@@ -68,7 +68,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	/// <summary>Runs the [PunRPC] method on this object; there is no other client to reach.</summary>
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
 		foreach (UnityEngine.MonoBehaviour mb in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
 			for (Type t = mb.GetType(); t != null; t = t.BaseType)
 			{

@@ -54,7 +54,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in roots.Where(r => !r.isPrefab).ToList()) DestroyNow(g);
 			roots.Clear(); destroyQueue.Clear(); pendingStart.Clear(); coroutines.Clear(); invokes.Clear(); frameHooks.Clear();
-			Time.time = 0; Time.timeScale = 1; frameCount = 0; errors = 0; pendingLevel = null; loadedLevel = null; quit = false;
+			Time.time = 0; Time.timeScale = 1; frameCount = 0; pendingLevel = null; loadedLevel = null; quit = false;
 			Input.Clear();
 		}
 
@@ -326,9 +326,8 @@ namespace UnityEngine
 		static void Guard(Action a)
 		{
 			try { a(); }
-			catch (Exception e) { errors++; Debug.Log(e); }
+			catch (Exception e) { Debug.Log(e); }
 		}
-		public static int errors;
 		static bool Live(MonoBehaviour mb) { return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy; }
 		static void RunStarts()
 		{

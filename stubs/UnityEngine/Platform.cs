@@ -12,9 +12,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
-	public enum SystemLanguage { English, Korean, Japanese, Chinese, German, French, Spanish, Unknown }
-	public enum KeyCode { None, Escape, Print, Space, Return }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+	public enum SystemLanguage { English, Korean, Unknown }
+	public enum KeyCode { Escape, Print }
 	public enum TextureFormat { RGB24 }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -36,11 +36,6 @@ namespace UnityEngine
 				switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
 				{
 					case "ko": return SystemLanguage.Korean;
-					case "ja": return SystemLanguage.Japanese;
-					case "zh": return SystemLanguage.Chinese;
-					case "de": return SystemLanguage.German;
-					case "fr": return SystemLanguage.French;
-					case "es": return SystemLanguage.Spanish;
 					case "en": case "iv": return SystemLanguage.English;
 					default: return SystemLanguage.Unknown;
 				}
