@@ -103,9 +103,11 @@ public class AccountTests : IDisposable
 		play.Until(() => Cdata.user_id == "pilot1");
 		play.Run("wait 0.04", "type \"UI Root/Base_panel/UserData\" Ace", "tap MenuManager setUserName", "tap MenuManager purchaseBombx20");
 		// Coming back to the menu while logged in stores the data.
-		play.Run("load menu", "wait 0.04");
+		play.Run("load menu", "wait 0.02");
 		Assert.Equal(3, Loads(play));
-		System.Threading.Thread.Sleep(500);
+		bool stored = false;
+		WWWHelper.instance.OnHttpRequest += (id, www) => stored = id == (int)Cdata.FormID.store && www.error == null;
+		play.Until(() => stored);
 		play.Run("tap \"" + Form + "\" doLogout", "wait 0.04");
 		Assert.Equal("", Cdata.user_id);
 		Assert.Equal("5,000", play.Show("UI Root/Base_panel/Silver/Label"));

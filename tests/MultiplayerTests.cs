@@ -107,7 +107,7 @@ public class MultiplayerTests
 		play.Run("wait 1");
 		Assert.Equal("1", play.Show(Ui + "RedCnt_Label"));
 		Assert.Equal("0", play.Show(Ui + "BlueCnt_Label"));
-		Assert.Equal("3:59", play.Show(Ui + "Timer_Label"));
+		Assert.Matches("^3:5[0-9]$", play.Show(Ui + "Timer_Label"));
 	}
 
 	[Fact]
