@@ -180,6 +180,7 @@ namespace UnityEngine
 			rgb = new byte[width * height * 3];
 		}
 		public void ReadPixels(Rect source, int destX, int destY) { Array.Clear(rgb, 0, rgb.Length); }
+		/// <summary>There is no GPU to upload to: EncodeToPNG reads the pixels kept here.</summary>
 		public void Apply() { }
 		public byte[] EncodeToPNG()
 		{
