@@ -78,7 +78,7 @@ public class Host
 				case "wait": Wait(Float(a[1])); break;
 				case "tap":
 					GameObject target = Find(a[1]);
-					if (a.Count > 2 && a.Count > 3)
+					if (a.Count > 3)
 					{
 						Transform named = Child(target.transform, a[3]) ?? Find(a[3]).transform;
 						Engine.SendToObject(target, a[2], named);

@@ -49,10 +49,6 @@ public static class Scenes
 		p.alpha = alpha;
 		return p;
 	}
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
 
 	/// <summary>The engine's scene loader: builds the named scene.</summary>
 	public static void Build(string scene)
