@@ -99,17 +99,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void BulletsHitForTheShootersGunDamage()
-	{
-		using Play play = Match();
-		PlaneMover cpu = CpuAhead(30);
-		float hp = cpu.HP;
-		play.Run("tap GameManager makeFire", "wait 0.1", "tap GameManager makeStopFire", "wait 0.5");
-		Assert.Equal(hp - User.gun_damage, cpu.HP);
-	}
-
-	[Fact]
-	public void AReusedBulletStillReturnsToThePool()
+	public void BulletsHitForTheGunDamageAndReusedOnesReturnToThePool()
 	{
 		using Play play = Match();
 		PlaneMover cpu = CpuAhead(30);
