@@ -137,6 +137,9 @@ public class GameTests
 			play.Run("tap GameManager fireBomb");
 			Assert.Equal(5, Object.FindObjectsOfType<Bomb>().Count(b => b.name == "bomb1"));
 			Assert.Equal(45, Cdata.bomb);
+			// Bombs that went back to the pool explode and go back again when reused.
+			play.Run("wait 5.1", "tap GameManager fireBomb", "wait 5.1");
+			Assert.Empty(Object.FindObjectsOfType<Bomb>());
 		}
 	}
 
@@ -165,6 +168,18 @@ public class GameTests
 		play.Run("wait 5");
 		Assert.Contains("hits by Carpet Boming", play.Show(Ui + "State_dialog"));
 		Assert.Equal(1, User.crashedPlaneCounter);
+	}
+
+	[Fact]
+	public void ARingRocketReusedFromThePoolKeepsItsOwnFiveSeconds()
+	{
+		using Play play = Match();
+		Cpu.speed = 0;
+		Cpu.transform.position += new Vector3(0, 0, 3000);
+		play.Run("tap GameManager fireRocketCall", "wait 1", "tap GameManager fireRocketCall", "wait 4.2");
+		// The first ring is gone; six of the second, among them the two that went back early and
+		// were reused, fly on until 6 s.
+		Assert.Equal(6, Object.FindObjectsOfType<Rocket>().Length);
 	}
 
 	[Fact]
@@ -220,6 +235,10 @@ public class GameTests
 		GameManager.instnace.spawnCoin(Cdata.CoinType.gold, Cdata.CoinSize.big, User.transform.position + new Vector3(0, 10, 10));
 		play.Run("wait 1");
 		Assert.Empty(Object.FindObjectsOfType<CoinRoller>());
+		// The collected coin, reused at once, keeps its full minute.
+		GameManager.instnace.spawnCoin(Cdata.CoinType.gold, Cdata.CoinSize.big, new Vector3(0, -500, 0));
+		play.Run("wait 59.5");
+		Assert.Single(Object.FindObjectsOfType<CoinRoller>());
 		User.transform.position = new Vector3(0, 200, 0);
 		Cpu.HP = 0;
 		GameManager.instnace.campaignMissionFaliure();

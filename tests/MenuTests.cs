@@ -190,7 +190,12 @@ public class MenuTests
 		Assert.Equal("Not enough Gold. Are you going to Shop?", play.Show(Msg + "body_lbl"));
 		Assert.Null(GameObject.Find(Msg + "confirm_btn"));
 		Assert.Equal(5, Cdata.gold);
+		play.Run("tap \"" + Msg + "no_btn\" OnClick");
+		// The next message's yes runs its own callbacks only, not the earlier message's.
+		MenuManager.instance.showMessage(Cdata.MessageUIType.Select, "Message", "Next");
 		play.Run("tap \"" + Msg + "yes_btn\" OnClick");
+		Assert.Equal("alpha 0", play.Show("UI Root/Shop_panel"));
+		play.Run("tap \"UI Root/Upgrade_panel\" upgradeByGold", "tap \"" + Msg + "yes_btn\" OnClick");
 		Assert.Equal("alpha 1", play.Show("UI Root/Shop_panel"));
 		Assert.Equal("alpha 0", play.Show("UI Root/Message_panel"));
 	}

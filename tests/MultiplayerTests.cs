@@ -46,6 +46,7 @@ public class MultiplayerTests
 		Assert.Equal(new[] { "Alpha 1/4" }, Rows());
 		play.Run("room \"Beta zone\" 3 6 7", "tap \"UI Root/Multi_panel\" refreshRoomList", "wait 0.02");
 		Assert.Equal(new[] { "Alpha 1/4", "Beta zone 3/6" }, Rows());
+		Assert.Equal(new[] { 0f, -100f }, GameObject.Find(Grid).GetComponent<UIGrid>().GetChildList().Select(r => r.localPosition.y));
 		play.Run("tap \"UI Root/Multi_panel\" endMultiPlay", "wait 0.04");
 		Assert.False(PhotonNetwork.connected);
 		Assert.Equal("alpha 0", play.Show("UI Root/Multi_panel"));
@@ -83,6 +84,16 @@ public class MultiplayerTests
 		Assert.Equal(6, room.maxPlayers);
 		Assert.Equal(Cdata.GameType.Multi, Cdata.gameType);
 		Assert.Contains("scene: game", play.output.ToString());
+	}
+
+	[Fact]
+	public void ARoomThatCannotBeCreatedClosesTheLoadingScreen()
+	{
+		using Play play = Lobby();
+		PhotonNetwork.Disconnect();
+		play.Run("tap \"UI Root/MultiRoom_panel\" formSubmit");
+		Assert.Equal("alpha 0", play.Show("UI Root/Loading_panel"));
+		Assert.Equal("Failed to open the room.\nPlease try again.", play.Show("UI Root/Message_panel/body_lbl"));
 	}
 
 	[Fact]

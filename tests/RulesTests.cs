@@ -49,7 +49,7 @@ public class RulesTests
 	public void SavedPlanesAndStagesKeepTheirRules()
 	{
 		using Play play = new Play("{\"user_opened_planes\":\",,\",\"opened_stage\":\"4\"}");
-		Assert.Equal(new List<Cdata.Plane> { Cdata.Plane.p40 }, Cdata.user_opened_planes());
+		Assert.Equal(new List<Cdata.Plane> { Cdata.Plane.p47 }, Cdata.user_opened_planes());
 		Cdata.opened_stage = 2;
 		Assert.Equal(4, Cdata.opened_stage);
 		Cdata.add_user_plane(Cdata.Plane.stuka);

@@ -20,6 +20,7 @@ public class Bomb : MonoBehaviour {
 	public void setBomb(Cdata.BombType _bombType, Vector3 _dir, PlaneMover _pm)
 	{
 		bombType=_bombType;
+		isDone=false;
 		name=_bombType.ToString().ToLower();
 		dir=_dir;
 		pm=_pm;
@@ -73,6 +74,7 @@ public class Bomb : MonoBehaviour {
 	{
 		if(isDone)return;
 		isDone=true;
+		CancelInvoke();
 		Quaternion _rot=Quaternion.identity;
 		if(bombType==Cdata.BombType.Bomb1)
 		{

@@ -49,6 +49,7 @@ public class Bullet : MonoBehaviour {
 		// the object to the pool.
 		if(isDone)return;
 		isDone=true;
+		CancelInvoke();
 		ObjectPool.Recycle(gameObject);
 	}
 }

@@ -265,7 +265,7 @@ public static class Cdata {
 				reward=500;
 				break;
 			case 2:
-				reward=100;
+				reward=1000;
 				break;
 			case 3:
 				reward=1500;
@@ -443,7 +443,7 @@ public static class Cdata {
 				}	
 			}
 		}else{
-			plane_list.Add(Cdata.Plane.p40);
+			plane_list.Add(Cdata.Plane.p47);
 		}
 
 		return plane_list;

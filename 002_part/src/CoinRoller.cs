@@ -14,7 +14,7 @@ public class CoinRoller : MonoBehaviour {
 	private float magnaticDistance=20f;
 	private bool isReady=false;
 	//----------------------------------
-	void OnEnbale()
+	void OnEnable()
 	{
 		isReady=false;
 	}
@@ -94,6 +94,7 @@ public class CoinRoller : MonoBehaviour {
 	//----------------------------------
 	private void endThis()
 	{
+		CancelInvoke();
 		ObjectPool.Recycle(gameObject);
 	}
 }

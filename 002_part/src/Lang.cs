@@ -351,8 +351,7 @@ public static class Lang {
 
 	public static string coolTime {
 		get {
-			// The Korean text here is the same as for muzzle's gun port, not a cool time.
-			if(Cdata.lang == Cdata.Lang.kr) return "총구";
+			if(Cdata.lang == Cdata.Lang.kr) return "쿨타임";
 			else return "COOLTIME";
 		}
 	}

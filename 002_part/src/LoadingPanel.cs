@@ -112,13 +112,13 @@ public class LoadingPanel : MonoBehaviour {
             return;
         }
         
-        // Splits on every '-'; if an entry had more than one, only the first two pieces are shown
-        // and the rest is dropped.
+        // Splits on every '-'; the last piece is the author, the pieces before it are the text.
         string[] t = txt.Split(new char[] { '-' }, System.StringSplitOptions.RemoveEmptyEntries);
         txt_lbl.text = t[0];
         // Entries without a '-' leave cont_lbl as set in the scene.
         if(t.Length > 1) {
-            cont_lbl.text = "- " + t[1];
+            txt_lbl.text = string.Join("-", t, 0, t.Length - 1);
+            cont_lbl.text = "- " + t[t.Length - 1];
         }
     }
 }

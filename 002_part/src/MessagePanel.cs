@@ -11,6 +11,10 @@ public class MessagePanel : MonoBehaviour {
 	
 	UIPanel panel;
 	
+	//callbacks of the message shown last
+	EventDelegate last_e1;
+	EventDelegate last_e2;
+	
 	//init
 	public void Awake(){
 		panel = GetComponent<UIPanel>();
@@ -40,6 +44,13 @@ public class MessagePanel : MonoBehaviour {
 			 , EventDelegate _e1
 			 , EventDelegate _e2
 		){
+		
+		//remove the callbacks of the previous message
+		yes_btn.onClick.Remove(last_e1);
+		no_btn.onClick.Remove(last_e2);
+		confirm_btn.onClick.Remove(last_e1);
+		last_e1 = _e1;
+		last_e2 = _e2;
 		
 		title_lbl.text = _title;
 		body_lbl.text = _body;

@@ -62,7 +62,7 @@ public class MultiPlayPanel : Photon.MonoBehaviour {
 		//자식 리스트 루프돌면서 다 지우기
 		List<Transform> childs = scroll_grid.GetChildList();
 		for(int i=0; i<childs.Count; i++){
-			Destroy(childs[i].gameObject);
+			NGUITools.Destroy(childs[i].gameObject);
 		}
 		
 		

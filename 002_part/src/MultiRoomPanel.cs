@@ -85,6 +85,7 @@ public class MultiRoomPanel : Photon.MonoBehaviour {
 			MenuManager.instance.open_loading_panel();
 		}else{
 			MenuManager.instance.makeSound(SoundData.MenuSFX.Error);
+			MenuManager.instance.close_loading_panel();
 			MenuManager.instance.showMessage(Cdata.MessageUIType.Alartm , "ERROR" , "Failed to open the room.\nPlease try again." , null, null);
 		}
 		

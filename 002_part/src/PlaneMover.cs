@@ -313,6 +313,10 @@ public class PlaneMover : Photon.MonoBehaviour
 				{
 					isFire = true;
 				}
+				else
+				{
+					isFire = false;
+				}
 			}
 			else
 			{
@@ -464,7 +468,7 @@ public class PlaneMover : Photon.MonoBehaviour
 			GameManager.instnace.showParticle(Cdata.Particles.PlaneCrash, tr.position, Vector3.zero, Quaternion.identity);
 			if(gameType == Cdata.GameType.Multi)
 			{
-				pv.RPC("hit", PhotonTargets.All, (int)Cdata.CrashType.Crash, pm);
+				hit((int)Cdata.CrashType.Crash, pm);
 			}
 			else
 			{
@@ -473,7 +477,7 @@ public class PlaneMover : Photon.MonoBehaviour
 		}
 		if(col.gameObject.CompareTag("Terrain") )
 		{
-			if(gameType == Cdata.GameType.Multi)
+			if(gameType == Cdata.GameType.Multi && pv.isMine)
 			{
 				pv.RPC("planeCrash", PhotonTargets.All);
 			}

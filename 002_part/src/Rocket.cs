@@ -45,10 +45,11 @@ public class Rocket : MonoBehaviour
 		ctype = Cdata.CrashType.RocketSupport;
 		GetComponent<BoxCollider>().enabled = false;
 		pm = _pm;
+		enermyTr = null;
 		isSet = true;
 		speed = 4f;
 		turnSpeed = 5f;
-		lastPos = tr.forward * 10;
+		lastPos = tr.position + tr.forward * 10;
 		Invoke("recycleThis", 5f);
 		StartCoroutine(findTargetForRocketCall(targetTeam));
 	}	
@@ -102,10 +103,12 @@ public class Rocket : MonoBehaviour
 	}
 	void recycleThis()
 	{
+		CancelInvoke();
 		ObjectPool.Recycle(this.gameObject);
 	}
 	void endThis()
 	{
+		CancelInvoke();
 		GameManager.instnace.showParticle(Cdata.Particles.BombExplosion2, tr.position, tr.forward, Quaternion.identity);
 		ObjectPool.Recycle(this.gameObject);
 	}

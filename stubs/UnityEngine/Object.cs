@@ -170,6 +170,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { Engine.coroutines.RemoveAll(c => c.owner == this && c.routine == routine); }
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time }); }
+		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 	}
 
 	public class Transform : Component, IEnumerable
