@@ -48,7 +48,7 @@ public class Bomb : MonoBehaviour {
 		{
 			if(col.transform.GetComponent<PlaneMover>())
 			{
-				col.transform.GetComponent<PlaneMover>().hit(2, pm);
+				col.transform.GetComponent<PlaneMover>().hit((int)Cdata.CrashType.Bomb, pm);
 			}
 		}else if (bombType == Cdata.BombType.Bomb2 || bombType == Cdata.BombType.Bomb3) {
 			// Bomb2 and Bomb3 damage every PlaneMover inside 3 or 7 units, which can include the
@@ -63,7 +63,7 @@ public class Bomb : MonoBehaviour {
 			{
 				if(col_array[i].GetComponent<PlaneMover>())
 				{
-					col_array[i].GetComponent<PlaneMover>().hit(2, pm);	
+					col_array[i].GetComponent<PlaneMover>().hit((int)Cdata.CrashType.Bomb, pm);	
 				}
 			}
 		}

@@ -37,7 +37,7 @@ public class Bullet : MonoBehaviour {
 	{
 		if(col.transform.GetComponent<PlaneMover>())
 		{
-			col.transform.GetComponent<PlaneMover>().hit(1, pm);
+			col.transform.GetComponent<PlaneMover>().hit((int)Cdata.CrashType.Bullet, pm);
 		}
 		GameManager.instnace.showParticle(Cdata.Particles.BulletExplosion, transform.position, Vector3.zero, Quaternion.identity);
 		recycle();

@@ -316,7 +316,7 @@ public static class Cdata {
 			PlayerPrefs.SetInt("choosed_plane", (int)value);
 		}
 		get{
-			return (Plane)PlayerPrefs.GetInt("choosed_plane", (int)0);
+			return (Plane)PlayerPrefs.GetInt("choosed_plane", (int)Plane.p47);
 		}
 	}
 	//------------------------------------------------------------------	

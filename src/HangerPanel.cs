@@ -9,10 +9,9 @@ public class HangerPanel : MonoBehaviour {
     /// </summary>
     private int idx = 0; // 인덱스
     /// <summary>
-    /// Must equal the number of Cdata.Plane values; Awake sets it again to 13, so changing only
-    /// this initializer has no effect.
+    /// The number of Cdata.Plane values; Awake sets it again.
     /// </summary>
-    private int max = 13; // 비행기의 총 개수 
+    private int max = (int)Cdata.Plane.L; // 비행기의 총 개수 
     private Transform cameraTr; // 카메라 Transform
 
     // 격납고 화면 패널
@@ -65,7 +64,7 @@ public class HangerPanel : MonoBehaviour {
         // Starts on the last chosen plane; because planeUI sets choosed_plane only for owned
         // planes, this is normally an owned one.
         idx = (int)Cdata.choosed_plane;
-        max = 13;
+        max = (int)Cdata.Plane.L;
         cameraTr = Camera.main.transform;
         // Collected once here, so propellers created after Awake are never started or stopped by
         // planeUI.

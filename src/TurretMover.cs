@@ -57,7 +57,7 @@ public class TurretMover : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter(Collider col) {		//when rocket is crashed, remove this object
 		if(col.GetComponent<PlaneMover>()) {	
-			col.GetComponent<PlaneMover>().hitByRocket(6, damage);
+			col.GetComponent<PlaneMover>().hitByRocket((int)Cdata.CrashType.TurretRocket, damage);
 		}
 		GameManager.instnace.showParticle(Cdata.Particles.BombExplosion2, tr.position + tr.up, Vector3.zero, Quaternion.identity);
 		GameManager.instnace.spawnCoin(Cdata.CoinType.silver, Cdata.CoinSize.med, tr.position + tr.up);

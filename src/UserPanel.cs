@@ -102,7 +102,7 @@ public class UserPanel : MonoBehaviour {
     d.Add("pw", pw);
     
     wh.OnHttpRequest += doLoginCB;
-    wh.post(1, d);
+    wh.post((int)Cdata.FormID.login, d);
   }
   
   private void doLoginCB(int id, WWW www)
@@ -212,7 +212,7 @@ public class UserPanel : MonoBehaviour {
     d.Add("pw", Cdata.user_pw);
     d.Add("data", collectDataToJson());
 
-    wh.post(2, d);
+    wh.post((int)Cdata.FormID.store, d);
   }
 
   private string collectDataToJson()
@@ -232,7 +232,7 @@ public class UserPanel : MonoBehaviour {
     d.Add("user_name", Cdata.user_name);
 
     StringBuilder sb = new StringBuilder();
-    for (int i = 0, len = 13; i < len; i++)
+    for (int i = 0, len = (int)Cdata.Plane.L; i < len; i++)
     {
       Cdata.Plane p = (Cdata.Plane)i;
 
@@ -308,7 +308,7 @@ public class UserPanel : MonoBehaviour {
     d.Add("data", collectDataToJson());
     
     wh.OnHttpRequest += doRegistCB;
-    wh.post(0, d);
+    wh.post((int)Cdata.FormID.regist, d);
   }
 
   private void doRegistCB(int id, WWW www)
