@@ -310,7 +310,7 @@ public class GameManager : Photon.MonoBehaviour
             // Ticks are 100 ns units, so dividing by 10,000,000 gives whole seconds since the
             // room's "u" start tick (a UTC tick count). With "t" = 5 minutes, maxSec is 300; 61 s
             // after the start, leftSec is 239.
-            int leftSec = maxSec - Mathf.FloorToInt((float)(System.DateTime.UtcNow.Ticks - startTime) / 10000000f);
+            int leftSec = maxSec - Mathf.FloorToInt((System.DateTime.UtcNow.Ticks - startTime) / 10000000f);
             // leftSec / 60 is integer division and the seconds are zero-padded, so 239 shows as
             // "3:59" and 5 shows as "0:05".
             timer_lbl.text = Mathf.FloorToInt(leftSec / 60) + ":" + (leftSec % 60).ToString().PadLeft(2, '0');
@@ -772,14 +772,14 @@ public class GameManager : Photon.MonoBehaviour
                         // Bombs are spread along the plane's forward axis by (i - 2) * 2, so i = 0
                         // starts 4 units behind and i = 4 lands 4 units ahead. Larger planes
                         // release 3.8 units below instead of 2.5.
-                        firePos = user_tr.position - (user_tr.up * 3.8f) + (user_tr.forward * ((float)i - 2) * 2f); break;
+                        firePos = user_tr.position - (user_tr.up * 3.8f) + (user_tr.forward * (i - 2) * 2f); break;
                     default:
-                        firePos = user_tr.position - (user_tr.up * 2.5f) + (user_tr.forward * ((float)i - 2) * 2f); break;
+                        firePos = user_tr.position - (user_tr.up * 2.5f) + (user_tr.forward * (i - 2) * 2f); break;
                 }
 
                 // The initial velocity grows with the index (forward * i * 3), which spreads the
                 // bombs apart as they fall.
-                user_pm.makeBomb(bombType, firePos, user_tr.forward * (float)i * 3f, user_pm.bomb_damage);
+                user_pm.makeBomb(bombType, firePos, user_tr.forward * i * 3f, user_pm.bomb_damage);
             }
         }
     }

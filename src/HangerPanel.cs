@@ -143,7 +143,7 @@ public class HangerPanel : MonoBehaviour {
         bool isBuy = Cdata.user_opened_planes(plane); // 지금 보고있는 비행기를 소유했는가?
 
         // 비행기 이름 설정
-        name_lbl.text = ((Cdata.Plane)idx).ToString().Replace("_", " ").ToUpper();
+        name_lbl.text = plane.ToString().Replace("_", " ").ToUpper();
 
         // 비행기 기본속성
         cont_lbl.text = 

@@ -466,14 +466,7 @@ public class PlaneMover : Photon.MonoBehaviour
 			}
 			
 			GameManager.instnace.showParticle(Cdata.Particles.PlaneCrash, tr.position, Vector3.zero, Quaternion.identity);
-			if(gameType == Cdata.GameType.Multi)
-			{
-				hit((int)Cdata.CrashType.Crash, pm);
-			}
-			else
-			{
-				hit((int)Cdata.CrashType.Crash, pm);
-			}
+			hit((int)Cdata.CrashType.Crash, pm);
 		}
 		if(col.gameObject.CompareTag("Terrain") )
 		{

@@ -77,11 +77,6 @@ public class Rocket : MonoBehaviour
 		{
 			lastPos = enermyTr.position;
 		}
-		Vector3 tmpPos = tr.position;
-		Vector3 lastPos2 = lastPos;
-		tmpPos.x = 0;
-		lastPos2.x = 0;
-		
 		Quaternion q1 = Quaternion.LookRotation(lastPos - tr.position);
 		tr.rotation = Quaternion.Slerp(tr.rotation, q1, Time.deltaTime*turnSpeed);
 		tr.position = Vector3.Lerp(tr.position, tr.position + tr.forward * speed, Time.deltaTime*10);

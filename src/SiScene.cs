@@ -83,7 +83,6 @@ public partial class si_camera : UnityEngine.MonoBehaviour
         // Both limits are 45, so the pitch always ends at 45 whatever the mouse does.
         y = ClampAngle(y, y_min_limit, y_max_limit);
         UnityEngine.Quaternion rotation;
-        rotation = new UnityEngine.Quaternion();
         rotation = UnityEngine.Quaternion.Euler(y, x, 0);
         UnityEngine.Vector3 position;
         // Equals the target minus the forward offset, raised by cam_target_height. At pitch 45,

@@ -111,8 +111,7 @@ public class UserPanel : MonoBehaviour {
     
     if (www.error == null)
     {
-      StringBuilder d = new StringBuilder(www.text);
-      JSONObject j = new JSONObject(d.ToString());
+      JSONObject j = new JSONObject(www.text);
       
       if (j.GetField("status").f != 200)
       {
@@ -160,7 +159,6 @@ public class UserPanel : MonoBehaviour {
     
     Cdata.user_name = j.GetField("user_name").str;
     
-    str = new string[0];
     str = j.GetField("planeReinforce").str.Split(new char[]{'|'}, System.StringSplitOptions.RemoveEmptyEntries);
     
     for (int i = 0; i < str.Length; i++) {
@@ -249,8 +247,7 @@ public class UserPanel : MonoBehaviour {
     d.Add("planeReinforce", sb.ToString());
 
     JSONObject j = new JSONObject(d);
-    string str = j.ToString();
-    return str;
+    return j.ToString();
   }
 	
 	public void showRegistForm()
