@@ -16,10 +16,10 @@ public class CameraFolower : MonoBehaviour {
 		tr=transform;
 	}
 
-	public void set(Transform _tr1, Transform _tr2)
+	public void set(Transform _user_tr, Transform _rader_tr)
 	{
-		user_tr=_tr1;
-		rader_tr=_tr2;
+		user_tr=_user_tr;
+		rader_tr=_rader_tr;
 		target_tr=user_tr;
 	}
 

@@ -4,11 +4,11 @@ using UnityEngine;
 /// </summary>
 public class LoadingPanel : MonoBehaviour {
     /// <summary>
-    /// Gets the text before the first '-' of the chosen entry.
+    /// Gets the text before the last '-' of the chosen entry.
     /// </summary>
     public UILabel txt_lbl; // 팁 및 텍스트
     /// <summary>
-    /// Gets "- " plus the part after the first '-', usually the author or TIP tag.
+    /// Gets "- " plus the part after the last '-', usually the author or TIP tag.
     /// </summary>
     public UILabel cont_lbl; // 팁 및 텍스트
 

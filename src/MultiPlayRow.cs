@@ -8,11 +8,11 @@ public class MultiPlayRow : Photon.MonoBehaviour {
 	private int curPlayers;
 	private int maxPlayers;
 	
-	public void setRow(string _roomName, string roomName2,int _curPlayers, int _maxPlayers){
+	public void setRow(string _roomName, string _roomTitle,int _curPlayers, int _maxPlayers){
 		curPlayers = _curPlayers;
 		maxPlayers = _maxPlayers;
 		roomName = _roomName;
-		roomname_lbl.text = roomName2;
+		roomname_lbl.text = _roomTitle;
 		cnt_lbl.text = curPlayers+"/"+maxPlayers;
 	}
 	

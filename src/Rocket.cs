@@ -59,10 +59,10 @@ public class Rocket : MonoBehaviour
 		while(true)
 		{
 			GetComponent<BoxCollider>().enabled = true;
-			PlaneMover pm = GameManager.instnace.findMyCloestEnermy(tr.position, targetTeam);
-			if(pm)
+			PlaneMover enermy_pm = GameManager.instnace.findMyCloestEnermy(tr.position, targetTeam);
+			if(enermy_pm)
 			{
-				enermyTr = pm.transform;
+				enermyTr = enermy_pm.transform;
 			}
 			yield return new WaitForSeconds(1f);
 			
