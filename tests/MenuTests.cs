@@ -256,7 +256,9 @@ public class MenuTests
 		finally { CultureInfo.CurrentUICulture = culture; }
 		using Play english = Play.Menu();
 		Assert.Equal("HANGAR", english.Show("UI Root/Main_panel/hangar_Label"));
-		Assert.DoesNotContain("-", english.Show("UI Root/Loading_panel/txt_lbl"));
+		string author = english.Show("UI Root/Loading_panel/cont_lbl");
+		Assert.StartsWith("- ", author);
+		Assert.DoesNotContain(author.Substring(2), english.Show("UI Root/Loading_panel/txt_lbl"));
 	}
 
 	[Fact]
