@@ -49,7 +49,7 @@ public class Rocket : MonoBehaviour
 		isSet = true;
 		speed = 4f;
 		turnSpeed = 5f;
-		lastPos = tr.position + tr.forward * 10;
+		lastPos = tr.forward * 10;
 		Invoke("recycleThis", 5f);
 		StartCoroutine(findTargetForRocketCall(targetTeam));
 	}	

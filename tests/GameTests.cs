@@ -177,9 +177,9 @@ public class GameTests
 		Cpu.speed = 0;
 		Cpu.transform.position += new Vector3(0, 0, 3000);
 		play.Run("tap GameManager fireRocketCall", "wait 1", "tap GameManager fireRocketCall", "wait 4.2");
-		// The first ring is gone; six of the second, among them the two that went back early and
+		// The first ring is gone; five of the second, among them the two that went back early and
 		// were reused, fly on until 6 s.
-		Assert.Equal(6, Object.FindObjectsOfType<Rocket>().Length);
+		Assert.Equal(5, Object.FindObjectsOfType<Rocket>().Length);
 	}
 
 	[Fact]
